@@ -92,7 +92,7 @@ namespace GXflow.Programs
 			new GXflow.Programs.pwfinternalexportgamroles(context ).execute( AV33start, AV20limit, out  AV31roles) ;
 			// The roles are serialized without formatting and then encrypted with a key read from
 			// the context's messages. Clients must use the same key to read "data".
-			AV44data = Encrypt64( AV31roles.ToJSonString(false), context.GetMessage( "ENCRYPTION_KEY_PLACEHOLDER", "")) ;
+			AV44data = Encrypt64( AV31roles.ToJSonString(false), context.GetMessage( "00000000000000000000000000000000", "")) ;
 			cleanup();
 		}
 
