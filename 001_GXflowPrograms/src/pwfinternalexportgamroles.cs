@@ -66,9 +66,13 @@ namespace GXflow.Programs
 			// restriction beyond the filter's default.
 			AV15filter.gxTpr_Start = AV37start;
 			AV15filter.gxTpr_Limit = AV24limit;
-			// The count and error outputs are not used here, so a listing that returns nothing
-			// yields an empty export.
+			// The count output is not used here. A listing that fails stops the export, so the
+			// failure is not returned as an empty list of roles.
 			new GXflow.Programs.pwflistgamroles(context ).execute( AV15filter,  AV28order, out  AV48allRoles, out  AV13count, out  AV41WFError) ;
+			if ( AV41WFError != 0 )
+			{
+				throw new Exception( "The security roles could not be read");
+			}
 			AV49GXV1 = 1;
 			while ( AV49GXV1 <= AV48allRoles.Count )
 			{

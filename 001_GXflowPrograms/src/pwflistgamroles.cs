@@ -80,6 +80,12 @@ namespace GXflow.Programs
 		{
 			AV19GAMRoleFilter.gxTpr_Name = AV16filter.gxTpr_Name;
 			AV20GAMRoles = new SdtGAMRepository(context).getroles( AV19GAMRoleFilter, out  AV18GAMErrors);
+			// A repository that reports errors sets the error output, so callers do not take the
+			// missing roles for an empty list.
+			if ( AV18GAMErrors.Count > 0 )
+			{
+				AV41WFError = 1;
+			}
 			// The count is the total number of roles before paging, so it can exceed the number of
 			// roles returned.
 			AV14count = AV20GAMRoles.Count;
