@@ -33,7 +33,7 @@ namespace GXflow.Programs
 			string startText = entity.parm_start;
 
 			string limitText = entity.parm_limit;
-			string sMsg = "";
+			string data = "";
 
 			try
 			{
@@ -54,14 +54,14 @@ namespace GXflow.Programs
 				// The limit goes in by ref and comes back unchanged, because the procedure never
 				// assigns it. The response therefore echoes the parsed limit rather than the
 				// number of roles returned.
-				worker.execute( start, ref limit, out sMsg );
+				worker.execute( start, ref limit, out data );
 				worker.cleanup();
 				// Str pads to a width of 10 and LTrim strips the padding, so a limit of 5 is sent
 				// as "5".
 				limitText=StringUtil.LTrim( StringUtil.Str( (decimal)(limit), 10, 0));
 				pwfexportgamrolesrest_services.pwfexportgamrolesrest_ResponseData responseData = new pwfexportgamrolesrest_services.pwfexportgamrolesrest_ResponseData();
 				responseData.parm_limit = limitText;
-				responseData.data = sMsg;
+				responseData.data = data;
 				return GetResponse(responseData);
 			}
 			catch ( Exception e )

@@ -180,10 +180,10 @@ namespace GXflow.Programs {
 		}
 		protected override void ExecutePrivate( )
 		{
-			AV39GXV1 = 1;
-			while ( AV39GXV1 <= AV38roles.Count )
+			AV39roleIndex = 1;
+			while ( AV39roleIndex <= AV38roles.Count )
 			{
-				AV37role = (SdtWFSDTRoles_WFSDTRole)((SdtWFSDTRoles_WFSDTRole)AV38roles.Item(AV39GXV1));
+				AV37role = (SdtWFSDTRoles_WFSDTRole)((SdtWFSDTRoles_WFSDTRole)AV38roles.Item(AV39roleIndex));
 				AV20GAMRole = new SdtGAMRepository(context).getrolebyguid(AV37role.gxTpr_Guid, out AV18GAMErrors);
 				if ( AV18GAMErrors.Count == 0 )
 				{
@@ -204,10 +204,10 @@ namespace GXflow.Programs {
 						if ( AV20GAMRole.fail() )
 						{
 							AV18GAMErrors = AV20GAMRole.geterrors();
-							AV40GXV2 = 1;
-							while ( AV40GXV2 <= AV18GAMErrors.Count )
+							AV40errorIndex = 1;
+							while ( AV40errorIndex <= AV18GAMErrors.Count )
 							{
-								AV8GAMError = ((SdtGAMError)AV18GAMErrors.Item(AV40GXV2));
+								AV8GAMError = ((SdtGAMError)AV18GAMErrors.Item(AV40errorIndex));
 								if ( AV8GAMError.gxTpr_Code != 42 )
 								{
 									if ( AV8GAMError.gxTpr_Code == 177 )
@@ -222,7 +222,7 @@ namespace GXflow.Programs {
 										context.StatusMessage( "Error "+AV8GAMError.gxTpr_Code.ToString()+": "+AV8GAMError.gxTpr_Message);
 									}
 								}
-								AV40GXV2 = (int)(AV40GXV2+1);
+								AV40errorIndex = (int)(AV40errorIndex+1);
 							}
 						}
 						else
@@ -231,7 +231,7 @@ namespace GXflow.Programs {
 						}
 					}
 				}
-				AV39GXV1 = (int)(AV39GXV1+1);
+				AV39roleIndex = (int)(AV39roleIndex+1);
 			}
 			cleanup();
 		}
@@ -254,8 +254,8 @@ namespace GXflow.Programs {
 			AV8GAMError = new SdtGAMError(context);
 		}
 
-		private int AV39GXV1 ;
-		private int AV40GXV2 ;
+		private int AV39roleIndex ;
+		private int AV40errorIndex ;
 		private GXBaseCollection<SdtWFSDTRoles_WFSDTRole> AV38roles ;
 		private SdtWFSDTRoles_WFSDTRole AV37role ;
 		private GeneXus.Programs.genexussecurity.SdtGAMRole AV20GAMRole ;
@@ -353,8 +353,8 @@ namespace GXflow.Programs {
 		}
 		protected override void ExecutePrivate( )
 		{
-			AV45data_aux = Decrypt64( AV10data, context.GetMessage( "00000000000000000000000000000000", ""));
-			AV32roles.FromJSonString(AV45data_aux, null);
+			AV45decryptedData = Decrypt64( AV10data, context.GetMessage( "00000000000000000000000000000000", ""));
+			AV32roles.FromJSonString(AV45decryptedData, null);
 			new GXflow.Programs.pwfinternalimportgamroles(context ).execute(  AV32roles) ;
 			context.CommitDataStores("pwfimportgamrolesrest",pr_default);
 			cleanup();
@@ -372,7 +372,7 @@ namespace GXflow.Programs {
 
 		public override void initialize( )
 		{
-			AV45data_aux = "";
+			AV45decryptedData = "";
 			AV32roles = new GXBaseCollection<SdtWFSDTRoles_WFSDTRole>( context, "WFSDTRole", "GXflow_Stable");
 			pr_gam = new DataStoreProvider(context, new pwfimportgamrolesrest__gam(),
 				 new Object[][]{ });
@@ -382,7 +382,7 @@ namespace GXflow.Programs {
 
 		private GeneXus.Data.IGxDataStore dsGAM ;
 		private GeneXus.Data.IGxDataStore dsDefault ;
-		private string AV45data_aux ;
+		private string AV45decryptedData ;
 		private string AV10data ;
 		private GXBaseCollection<SdtWFSDTRoles_WFSDTRole> AV32roles ;
 		private IDataStoreProvider pr_default ;

@@ -73,10 +73,10 @@ namespace GXflow.Programs
 			{
 				throw new Exception( "The security roles could not be read");
 			}
-			AV49GXV1 = 1;
-			while ( AV49GXV1 <= AV48allRoles.Count )
+			AV49roleIndex = 1;
+			while ( AV49roleIndex <= AV48allRoles.Count )
 			{
-				AV34role = ((SdtWFSDTRoles_WFSDTRole)AV48allRoles.Item(AV49GXV1));
+				AV34role = ((SdtWFSDTRoles_WFSDTRole)AV48allRoles.Item(AV49roleIndex));
 				// Excluded roles are removed after paging, so they still take up positions. For
 				// example, a page of positions 1 to 10 holding two excluded roles returns 8
 				// entries. Callers cannot assume that a short page means the list has ended.
@@ -86,7 +86,7 @@ namespace GXflow.Programs
 					AV35roles.Add(AV34role, 0);
 				}
 				// The collection is indexed from 1, so the loop runs from 1 to Count inclusive.
-				AV49GXV1 = (int)(AV49GXV1+1);
+				AV49roleIndex = (int)(AV49roleIndex+1);
 			}
 			cleanup();
 		}
@@ -167,7 +167,7 @@ namespace GXflow.Programs
 		static string _GXflowDataStore=null;
 		static string _GXflowDBSchema=null;
 		private short AV41WFError ;
-		private int AV49GXV1 ;
+		private int AV49roleIndex ;
 		private long AV37start ;
 		private long AV24limit ;
 		private long AV13count ;
