@@ -61,7 +61,6 @@ public class ReturnHttpForbidden : GXWebProcedure
       }
    }
 
-   private short gxcookieaux;
    private short nGotPars;
    private short GxWebError;
    private string GXKey;
@@ -77,7 +76,7 @@ public class ReturnHttpForbidden : GXWebProcedure
       // to decrypt.
       if ( string.IsNullOrEmpty(StringUtil.RTrim( context.GetCookie( "GX_SESSION_ID"))) )
       {
-         gxcookieaux = context.SetCookie( "GX_SESSION_ID", Encrypt64( GeneXus.Encryption.Crypto.GetEncryptionKey( ), GeneXus.Encryption.Crypto.GetServerKey( )), "", DateTime.MinValue, "", context.GetHttpSecure( ));
+         context.SetCookie( "GX_SESSION_ID", Encrypt64( GeneXus.Encryption.Crypto.GetEncryptionKey( ), GeneXus.Encryption.Crypto.GetServerKey( )), "", DateTime.MinValue, "", context.GetHttpSecure( ));
       }
       GXKey = Decrypt64( context.GetCookie( "GX_SESSION_ID"), GeneXus.Encryption.Crypto.GetServerKey( )) ;
       // Parameters are read from the request only when none were supplied beforehand.

@@ -58,7 +58,7 @@ namespace GXflow.Programs
 				worker.cleanup();
 				// Str pads to a width of 10 and LTrim strips the padding, so a limit of 5 is sent
 				// as "5".
-				limitText=StringUtil.LTrim( StringUtil.Str( (decimal)(limit), 10, 0));
+				limitText=StringUtil.LTrim( StringUtil.Str( limit, 10, 0));
 				pwfexportgamrolesrest_services.pwfexportgamrolesrest_ResponseData responseData = new pwfexportgamrolesrest_services.pwfexportgamrolesrest_ResponseData();
 				responseData.parm_limit = limitText;
 				responseData.data = data;
@@ -130,7 +130,7 @@ namespace GXflow.Programs
 					if ( StringUtil.StrCmp(AV44data, null) == 0 )
 						return "";
 					else
-						return AV44data;;
+						return AV44data;
 				}
 				set { 
 					if ( value == null )

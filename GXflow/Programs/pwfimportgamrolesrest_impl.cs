@@ -183,7 +183,7 @@ namespace GXflow.Programs {
 			AV39roleIndex = 1;
 			while ( AV39roleIndex <= AV38roles.Count )
 			{
-				AV37role = (SdtWFSDTRoles_WFSDTRole)((SdtWFSDTRoles_WFSDTRole)AV38roles.Item(AV39roleIndex));
+				AV37role = AV38roles.Item(AV39roleIndex);
 				AV20GAMRole = new SdtGAMRepository(context).getrolebyguid(AV37role.gxTpr_Guid, out AV18GAMErrors);
 				if ( AV18GAMErrors.Count == 0 )
 				{
@@ -207,7 +207,7 @@ namespace GXflow.Programs {
 							AV40errorIndex = 1;
 							while ( AV40errorIndex <= AV18GAMErrors.Count )
 							{
-								AV8GAMError = ((SdtGAMError)AV18GAMErrors.Item(AV40errorIndex));
+								AV8GAMError = AV18GAMErrors.Item(AV40errorIndex);
 								if ( AV8GAMError.gxTpr_Code != 42 )
 								{
 									if ( AV8GAMError.gxTpr_Code == 177 )
@@ -222,7 +222,7 @@ namespace GXflow.Programs {
 										context.StatusMessage( "Error "+AV8GAMError.gxTpr_Code.ToString()+": "+AV8GAMError.gxTpr_Message);
 									}
 								}
-								AV40errorIndex = (int)(AV40errorIndex+1);
+								AV40errorIndex = AV40errorIndex+1;
 							}
 						}
 						else
@@ -231,7 +231,7 @@ namespace GXflow.Programs {
 						}
 					}
 				}
-				AV39roleIndex = (int)(AV39roleIndex+1);
+				AV39roleIndex = AV39roleIndex+1;
 			}
 			cleanup();
 		}

@@ -76,7 +76,7 @@ namespace GXflow.Programs
 			AV49roleIndex = 1;
 			while ( AV49roleIndex <= AV48allRoles.Count )
 			{
-				AV34role = ((SdtWFSDTRoles_WFSDTRole)AV48allRoles.Item(AV49roleIndex));
+				AV34role = AV48allRoles.Item(AV49roleIndex);
 				// Excluded roles are removed after paging, so they still take up positions. For
 				// example, a page of positions 1 to 10 holding two excluded roles returns 8
 				// entries. Callers cannot assume that a short page means the list has ended.
@@ -86,7 +86,7 @@ namespace GXflow.Programs
 					AV35roles.Add(AV34role, 0);
 				}
 				// The collection is indexed from 1, so the loop runs from 1 to Count inclusive.
-				AV49roleIndex = (int)(AV49roleIndex+1);
+				AV49roleIndex = AV49roleIndex+1;
 			}
 			cleanup();
 		}

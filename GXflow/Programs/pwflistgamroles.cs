@@ -99,7 +99,7 @@ namespace GXflow.Programs
 			{
 				// The index is cast to int for Item. It stays within the role count because of the
 				// loop condition.
-				AV8GAMRole = ((SdtGAMRole)AV20GAMRoles.Item((int)(AV22i)));
+				AV8GAMRole = AV20GAMRoles.Item((int)AV22i);
 				// A new record is created for each role so that the entries added to the
 				// collection do not share one instance.
 				AV46role = new SdtWFSDTRoles_WFSDTRole(context);
@@ -107,7 +107,7 @@ namespace GXflow.Programs
 				AV46role.gxTpr_Name = AV8GAMRole.gxTpr_Name;
 				AV46role.gxTpr_Description = AV8GAMRole.gxTpr_Description;
 				AV35roles.Add(AV46role, 0);
-				AV22i = (long)(AV22i+1);
+				AV22i = AV22i+1;
 			}
 			cleanup();
 		}
