@@ -56,14 +56,12 @@ namespace GXflow.Programs
 								   ref long aP1_parm_limit ,
 								   out string aP2_data )
 		{
-			/* New Execute submit */
 			this.AV45parm_start = aP0_parm_start;
 			this.AV46parm_limit = aP1_parm_limit;
 			this.AV44data = "" ;
 			SubmitImpl();
 			aP1_parm_limit=this.AV46parm_limit;
 			aP2_data=this.AV44data;
-			/* End Execute submit */
 		}
 
 		protected override void ExecutePrivate( )

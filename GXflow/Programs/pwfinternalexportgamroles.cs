@@ -51,13 +51,11 @@ namespace GXflow.Programs
 								   long aP1_limit ,
 								   out GXBaseCollection<SdtWFSDTRoles_WFSDTRole> aP2_roles )
 		{
-			/* New Execute submit */
 			this.AV37start = aP0_start;
 			this.AV24limit = aP1_limit;
 			this.AV35roles = new GXBaseCollection<SdtWFSDTRoles_WFSDTRole>( context, "WFSDTRole", "GXflow_Stable") ;
 			SubmitImpl();
 			aP2_roles=this.AV35roles;
-			/* End Execute submit */
 		}
 
 		protected override void ExecutePrivate( )

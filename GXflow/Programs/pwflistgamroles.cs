@@ -63,7 +63,6 @@ namespace GXflow.Programs
 								   out long aP3_count ,
 								   out short aP4_WFError )
 		{
-			/* New Execute submit */
 			this.AV16filter = aP0_filter;
 			this.AV29order = aP1_order;
 			this.AV35roles = new GXBaseCollection<SdtWFSDTRoles_WFSDTRole>( context, "WFSDTRole", "GXflow_Stable") ;
@@ -73,7 +72,6 @@ namespace GXflow.Programs
 			aP2_roles=this.AV35roles;
 			aP3_count=this.AV14count;
 			aP4_WFError=this.AV41WFError;
-			/* End Execute submit */
 		}
 
 		protected override void ExecutePrivate( )
