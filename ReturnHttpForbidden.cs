@@ -5,6 +5,7 @@ using GeneXus.Data.NTier;
 using GeneXus.Procedure;
 using GeneXus.Utils;
 using GeneXus.Http.Server;
+using Microsoft.AspNetCore.Http;
 public class ReturnHttpForbidden : GXWebProcedure
 {
    /// <summary>
@@ -123,7 +124,7 @@ public class ReturnHttpForbidden : GXWebProcedure
    {
       // The 403 status is set on every call; any redirect queued in the context still follows and
       // replaces it with a redirect reply.
-      AV8httpResponse.Response.StatusCode = 403;
+      AV8httpResponse.Response.StatusCode = StatusCodes.Status403Forbidden;
       if (context.WillRedirect( ))
       {
          context.Redirect( context.wjLoc );
